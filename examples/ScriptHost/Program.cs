@@ -73,7 +73,7 @@ namespace ScriptHost
                     character.Position = Position(args);
                     break;
                 case "enter":
-                    Host.SeatPlayer(World.GetVehicles(character.Position, float.MaxValue).OrderBy(v => v.Position.DistanceTo(character.Position)).First());
+                    Host.SeatPlayer(World.GetClosestVehicle(character.Position, float.MaxValue, null) ?? throw new InvalidOperationException());
                     break;
                 case "hurt":
                     int damage = int.Parse(args[0], CultureInfo.InvariantCulture);
