@@ -216,15 +216,15 @@ namespace Drasavel
 
         private void DoForce()
         {
-            Vehicle[] surrounded = World.GetVehicles(Player.Character.Position, LvlSettings[iForceIndex].BlastRangeVehicles);
-            Ped[] _surrounded = World.GetPeds(Player.Character.Position, LvlSettings[iForceIndex].BlastRangePeds);
+            Vehicle[] surroundingVehicles = World.GetVehicles(Player.Character.Position, LvlSettings[iForceIndex].BlastRangeVehicles);
+            Ped[] surroundingPeds = World.GetPeds(Player.Character.Position, LvlSettings[iForceIndex].BlastRangePeds);
 
             if (LvlSettings[iForceIndex].SloMo)
             {
                 Game.TimeScale = LvlSettings[iForceIndex].SloMoScale;
             }
 
-            foreach (Vehicle v in surrounded)
+            foreach (Vehicle v in surroundingVehicles)
             {
                 if (v != Player.Character.CurrentVehicle)
                 {
@@ -259,7 +259,7 @@ namespace Drasavel
                 }
             }
 
-            foreach (Ped p in _surrounded)
+            foreach (Ped p in surroundingPeds)
             {
                 if (p != Player.Character)
                 {
