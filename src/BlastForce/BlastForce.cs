@@ -84,7 +84,7 @@ namespace Drasavel
             KeyDown += new GTA.KeyEventHandler(BlastForce_KeyDown);
             KeyUp += new GTA.KeyEventHandler(BlastForce_KeyUp);
             PerFrameDrawing += new GraphicsEventHandler(BlastForce_PerFrameDrawing);
-            BindConsoleCommand("blastforce", new ConsoleCommandDelegate(Extra),"Parameters: 'reloadsettings' & 'showsettings'");
+            BindConsoleCommand("blastforce", new ConsoleCommandDelegate(BlastForce_ConsoleCommand),"Parameters: 'reloadsettings' & 'showsettings'");
 
             ChargeTimer = new GTA.Timer();
             ChargeTimer.Tick+=new EventHandler(ChargeTimer_Tick);
@@ -368,7 +368,7 @@ namespace Drasavel
             }
         }
 
-        private void Extra(ParameterCollection Parameter)
+        private void BlastForce_ConsoleCommand(ParameterCollection Parameter)
         {
             if (Parameter.Count > 0)
             {
