@@ -305,9 +305,9 @@ namespace randomMissionsCS
                 }
                 else if (getPossibility() == 1)
                 {
-                    Model forbiddenPed = new Model("Police cruiser");
+                    Model policeCruiser = new Model("Police cruiser");
                     Vector3 pos2 = getCheckpoint();
-                    Vehicle vehicle = World.GetClosestVehicle(pos2, 40, forbiddenPed);
+                    Vehicle vehicle = World.GetClosestVehicle(pos2, 40, policeCruiser);
                     Ped driverPed = vehicle.GetPedOnSeat(VehicleSeat.Driver);
                     driverPed.Task.DriveTo(pos2, 80, false);
                 }
