@@ -306,10 +306,10 @@ namespace randomMissionsCS
                 else if (getPossibility() == 1)
                 {
                     Model policeCruiser = new Model("Police cruiser");
-                    Vector3 pos2 = getCheckpoint();
-                    Vehicle vehicle = World.GetClosestVehicle(pos2, 40, policeCruiser);
+                    Vector3 pos = getCheckpoint();
+                    Vehicle vehicle = World.GetClosestVehicle(pos, 40, policeCruiser);
                     Ped driverPed = vehicle.GetPedOnSeat(VehicleSeat.Driver);
-                    driverPed.Task.DriveTo(pos2, 80, false);
+                    driverPed.Task.DriveTo(pos, 80, false);
                 }
             }
 
