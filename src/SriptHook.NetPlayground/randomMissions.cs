@@ -143,8 +143,6 @@ namespace randomMissionsCS
             {
                 // Set a random number
                 float rand = random.Next(150, Settings.GetValueInteger("MAX_DISTANCE", "SETTINGS", 1000));
-                // Set rough around the players position
-                Vector3 around = Player.Character.Position.Around(rand);
 
                 // Set pos to a pavement position around the player if possibility equals 0 else set pos to a street position around the player
                 if (pavement == true)
