@@ -295,8 +295,8 @@ namespace randomMissionsCS
                         ped.Task.PerformSequence(sequence);
                         enemies.Add(ped);
 
-                        Blip blip = Blip.AddBlip(ped);
-                        enemiesBlips.Add(blip);
+                        Blip enemyBlip = Blip.AddBlip(ped);
+                        enemiesBlips.Add(enemyBlip);
                     }
 
                     prepared = true;
